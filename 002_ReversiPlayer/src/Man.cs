@@ -5,6 +5,10 @@ namespace ReversiPlayer
 {
     public class Man : Player
     {
+        private MathPoint clickPoint;
+        private Thread clickThread;
+        private Thread ThinkingThread;
+
         public Man()
         {
             clickPoint = new MathPoint();

@@ -190,14 +190,15 @@ namespace ReversiBase
 
                 if (eventReceiver != null)
                 {
-                    // putPieceEvent is invoked before AddHistory. A receiver missing either method
+                    // AddHistory is invoked before putPieceEvent, so the move is recorded before a
+                    // pass or the end of the game that it causes. A receiver missing either method
                     // makes InvokeMember throw after the board has already changed.
-                    eventReceiver.GetType().InvokeMember("putPieceEvent",
-                        BindingFlags.InvokeMethod,
-                        null, eventReceiver, new object[0]);
                     eventReceiver.GetType().InvokeMember("AddHistory",
                         BindingFlags.InvokeMethod,
                         null, eventReceiver, histParam);
+                    eventReceiver.GetType().InvokeMember("putPieceEvent",
+                        BindingFlags.InvokeMethod,
+                        null, eventReceiver, new object[0]);
                 }
                 return true;
             }

@@ -59,7 +59,7 @@ namespace ReversiPlayer
     public abstract class Player
     {
         private Board board;
-        private object eventReceiver;
+        internal object eventReceiver;
         public int pieceType;
 
         /// <summary>

@@ -373,8 +373,8 @@ namespace ReversiBase
 
     private void EndGame()
     {
-      int count1 = board.PieceCount(Board.State.BLACK);
-      int count2 = board.PieceCount(Board.State.WHITE);
+      int count1 = board.PieceCount(Board.BLACK_PIECE);
+      int count2 = board.PieceCount(Board.WHITE_PIECE);
 
       String message = "(" + count1 + "-" + count2 + ")";
 
@@ -464,8 +464,8 @@ namespace ReversiBase
     /// </summary>
     public void putPieceEvent()
     {
-      txtCount1.Text = board.PieceCount(Board.State.BLACK).ToString();
-      txtCount2.Text = board.PieceCount(Board.State.WHITE).ToString();
+      txtCount1.Text = board.PieceCount(Board.BLACK_PIECE).ToString();
+      txtCount2.Text = board.PieceCount(Board.WHITE_PIECE).ToString();
       Refresh();
 
       // The turn is advanced only after the counts and board are redrawn, so the final position is
@@ -586,12 +586,12 @@ namespace ReversiBase
         for (int j = 1; j <= 8; j++)
         {
           MathPoint point = new MathPoint(i, j);
-          if (board.GetMathState(point) == Board.State.BLACK)
+          if (board.GetMathState(point) == Board.BLACK_PIECE)
           {
             // A 1 px inset keeps each disc inside the grid lines.
             gr.FillEllipse(black, (i - 1) * width + 1, (j - 1) * height + 1, width - 2, height - 2);
           }
-          if (board.GetMathState(point) == Board.State.WHITE)
+          if (board.GetMathState(point) == Board.WHITE_PIECE)
           {
             gr.FillEllipse(white, (i - 1) * width + 1, (j - 1) * height + 1, width - 2, height - 2);
           }

@@ -38,9 +38,8 @@ namespace ReversiBase {
             if (password != "REGISTRATION_PASSWORD_PLACEHOLDER") return false; //パスワードより正しいかどうか
             regKey = Registry.CurrentUser.CreateSubKey(registryKey); //開始状態を登録
             if (regKey == null) return false;
-            // Writes lower-case "status", while WriteRegistry and ReadRegistry use "Status". This
-            // key is also left open.
-            regKey.SetValue("status", "2");
+            // This key is left open.
+            regKey.SetValue("Status", "2");
             registState = 2;
 
             return true;
