@@ -186,6 +186,11 @@ namespace ReversiBase.Tests
         Player[] players = (Player[])s["players"];
         Assert.NotSame(players[0], players[1]);
         Assert.Equal(new[] { Board.BLACK_PIECE, Board.WHITE_PIECE }, players.Select(p => p.pieceType));
+
+        // 設定 is disabled while a game is in progress.
+        MenuItem game = s.Form.Menu.MenuItems[0];
+        typeof(MenuItem).GetMethod("OnPopup", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(game, new object[] { EventArgs.Empty });
+        Assert.False(game.MenuItems[1].Enabled);
       }
     }
 

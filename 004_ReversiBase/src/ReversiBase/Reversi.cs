@@ -119,6 +119,7 @@ namespace ReversiBase
                                                                               this.Exit});
       this.menuItem1.Text = "ゲーム";
       this.menuItem1.Click += new System.EventHandler(this.menuItem1_Click);
+      this.menuItem1.Popup += new System.EventHandler(this.Reversi_MenuStart);
       // 
       // NewGame
       // 
