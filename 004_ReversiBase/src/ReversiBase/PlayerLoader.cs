@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Reflection;
-using System.Windows.Forms;
 
 namespace ReversiBase
 {
