@@ -186,6 +186,7 @@ namespace ReversiBase.Tests
         Player[] players = (Player[])s["players"];
         Assert.NotSame(players[0], players[1]);
         Assert.Equal(new[] { Board.BLACK_PIECE, Board.WHITE_PIECE }, players.Select(p => p.pieceType));
+        Assert.Equal(new[] { "Example Team", "team@mail.example" }, new[] { typeof(AuthorAttribute), typeof(EmailAttribute) }.Select(t => new SampleCom2().GetAttribute(t)));
 
         // 設定 is disabled while a game is in progress.
         MenuItem game = s.Form.Menu.MenuItems[0];
@@ -226,6 +227,29 @@ namespace ReversiBase.Tests
         Assert.Equal(black + white - 4, s.History.Count(h => Regex.IsMatch(h, @"^\d+:[黒白] \([1-8],[1-8]\)$")));
         Assert.False(DLLCaller.GetInstance(0).IsThreadAlive());
       }
+    }
+
+    [Theory]
+    [InlineData("ReversiBase.exe", "ReversiPlayer.SampleCom3")]
+    [InlineData("001_ReversiPlayer.dll", "ReversiPlayer.SampleCom3")]
+    [InlineData("005_ReversiPlayer.dll", "ReversiPlayer.SampleCom2")]
+    public void AComputerDoesNotChooseAMoveThatEndsTheGameLost(string file, string type)
+    {
+      // Black's (1,2) takes both white pieces nearby and ends the game 6-9; (2,1) plays on.
+      Board board = new Board();
+      for (int x = 1; x <= 8; x++)
+        for (int y = 1; y <= 8; y++)
+          board.SetMathState(new MathPoint(x, y), x >= 6 && y >= 6 ? Board.WHITE_PIECE : Board.NONE_PIECE);
+      foreach (int[] p in new[] { new[] { 3, 2 }, new[] { 2, 3 }, new[] { 1, 4 } })
+        board.SetMathState(new MathPoint(p[0], p[1]), Board.BLACK_PIECE);
+      board.SetMathState(new MathPoint(2, 2), Board.WHITE_PIECE);
+      board.SetMathState(new MathPoint(1, 3), Board.WHITE_PIECE);
+
+      string dir = System.IO.Path.GetDirectoryName(typeof(Reversi).Assembly.Location);
+      Player player = (Player)Activator.CreateInstance(Assembly.LoadFrom(System.IO.Path.Combine(dir, file)).GetType(type));
+      player.Init(board, Board.BLACK_PIECE, null);
+      MathPoint move = player.Thinking(board);
+      Assert.Equal(new[] { 2, 1 }, new[] { move.x, move.y });
     }
 
     [Fact]

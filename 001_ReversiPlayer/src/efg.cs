@@ -60,7 +60,7 @@ namespace ReversiPlayer
             {
                 for (y = 1; y <= 8; y++)
                 {
-                    // Around each empty square, this player's pieces subtract one and neighbours
+                    // Around each empty square, neighbours of color subtract one and neighbours
                     // of the opposite of color add one. A piece next to three empty squares
                     // therefore counts three times.
                     if (b.GetMathState(new MathPoint(x, y)) == 0)    // 空マスの場合
@@ -71,7 +71,7 @@ namespace ReversiPlayer
                             {
                                 if (!(ix ==0 && iy == 0))
                                 {
-                                    if (b.GetMathState(new MathPoint(x + ix, y + iy)) == this.pieceType)
+                                    if (b.GetMathState(new MathPoint(x + ix, y + iy)) == color)
                                     {
                                         eva.score--;
                                     }
@@ -86,13 +86,13 @@ namespace ReversiPlayer
                 }
             }
   
-            // Each piece of color that survives the sweep costs 3. Each surviving piece of the
-            // other colour adds 3. The sweeps run on clones so the board stays intact for
+            // Each piece of color that survives the sweep adds 3. Each surviving piece of the
+            // other colour costs 3. The sweeps run on clones so the board stays intact for
             // CornerEvalute.
             int n = CountTrustPiece(b.Clone(), color, true);
-            eva.score -= n * 3;
-            n = CountTrustPiece(b.Clone(), this.Opposite(color), true);
             eva.score += n * 3;
+            n = CountTrustPiece(b.Clone(), this.Opposite(color), true);
+            eva.score -= n * 3;
 
             // コーナー座標
             eva.score += CornerEvalute(b, color);
@@ -257,7 +257,7 @@ namespace ReversiPlayer
 
             if (readMoves == 0)
             {
-                return EvaluteBoard(vboard, color);
+                return EvaluteBoard(vboard, this.pieceType);
             }
             else
             {
@@ -267,16 +267,17 @@ namespace ReversiPlayer
                 {
                     if (vboard.CanPlaceCount(Opposite(color)) == 0)
                     {
-                        // Both sides are stuck, so the game is over. A tie counts as a win. The
+                        // Both sides are stuck, so the game is over. It is scored from this
+                        // player's side, whichever colour is to move, and a tie counts as a win. The
                         // piece count breaks ties between finished lines, for example 7040 for a
                         // 40-piece win.
-                        if (vboard.PieceCount(color) >= vboard.PieceCount(Opposite(color)))
+                        if (vboard.PieceCount(this.pieceType) >= vboard.PieceCount(Opposite(this.pieceType)))
                         {
-                            eva.score = 7000 + vboard.PieceCount(color);
+                            eva.score = 7000 + vboard.PieceCount(this.pieceType);
                         }
                         else
                         {
-                            eva.score = -7000 + vboard.PieceCount(color);
+                            eva.score = -7000 + vboard.PieceCount(this.pieceType);
                         }
                     }
                     else

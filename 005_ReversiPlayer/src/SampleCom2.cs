@@ -37,10 +37,7 @@ namespace ReversiPlayer
 							for (int h = -1; h <= 1; h++)
 								if (v != 0 || h != 0)
 								{
-									// The self test uses pieceType, not color, so our own pieces
-									// next to empty squares always cost one point each, while the
-									// opponent test follows color.
-									if (b.GetMathState(new MathPoint(i + v, j + h)) == pieceType)//自分の駒を引く
+									if (b.GetMathState(new MathPoint(i + v, j + h)) == color)//自分の駒を引く
 									re.score -= 1;
 									if (b.GetMathState(new MathPoint(i + v, j + h)) == Opposite(color))//相手の駒を足す
 									re.score += 1;
@@ -128,7 +125,7 @@ namespace ReversiPlayer
 			Board b = virtualBoard.Clone();
 			if (readMoves == 0)
 			{
-				return EvaluteBoard(b, color);
+				return EvaluteBoard(b, pieceType);
 			}
 			else
 			{
@@ -138,10 +135,10 @@ namespace ReversiPlayer
 					// どちらも置けないゲーム終了
 					if (b.CanPlaceCount(Opposite(color)) == 0)
 						
-						if (b.PieceCount(color)>=b.PieceCount(Opposite(color)))
-							e.score = 7000+b.PieceCount(color);// 勝ち
+						if (b.PieceCount(pieceType)>=b.PieceCount(Opposite(pieceType)))
+							e.score = 7000+b.PieceCount(pieceType);// 勝ち
 						else
-							e.score =-7000+ b.PieceCount(color);
+							e.score =-7000+ b.PieceCount(pieceType);
 						
 						else
 						e = this.readMoves(readMoves - 1, b, Opposite(color), false);

@@ -99,14 +99,14 @@ namespace ReversiPlayer
             string value = "undefined";
             // The lookup is inherited, so a subclass without its own Name gets "untitled" from
             // Player. Because AllowMultiple is false, at most one attribute is found.
-            foreach (NameAttribute attr
+            foreach (Attribute attr
                 in this.GetType().GetCustomAttributes(
-                    typeof(NameAttribute),
+                    type,
                     true
                 )
             )
             {
-                value = attr.name;
+                value = (string)type.GetProperty("name").GetValue(attr, null);
             }
             return value;
         }

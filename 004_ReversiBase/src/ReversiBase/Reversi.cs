@@ -598,6 +598,7 @@ namespace ReversiBase
           }
         }
       }
+      gr.Dispose();
     }
 
     private void panel1_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)

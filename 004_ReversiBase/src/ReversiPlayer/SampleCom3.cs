@@ -41,9 +41,7 @@ namespace ReversiPlayer {
                         for (k = -1; k <= 1; k++) {
                             for (l = -1; l <= 1; l++) {
                                 if (k != 0 || l != 0) {
-                                    // Compares against the player's own pieceType, not color, so
-                                    // this term does not swap sides when color is the opponent.
-                                    if (b.GetMathState(new MathPoint(i + k, j + l)) == pieceType) eval.score--;
+                                    if (b.GetMathState(new MathPoint(i + k, j + l)) == color) eval.score--;
                                     if (b.GetMathState(new MathPoint(i + k, j + l)) == Opposite(color)) eval.score++;
                                 }
                             }
@@ -52,11 +50,11 @@ namespace ReversiPlayer {
                 }
             }
             // Each disc counted here weighs 3 points. Example: 4 for color and 1 for the opponent
-            // gives -12 + 3 = -9.
+            // gives 12 - 3 = 9.
             int kids = CountTrustPiece(b.Clone(), color, true);
-            eval.score -= kids * 3;
-            kids = CountTrustPiece(b.Clone(), Opposite(color), true);
             eval.score += kids * 3;
+            kids = CountTrustPiece(b.Clone(), Opposite(color), true);
+            eval.score -= kids * 3;
             eval.score += CornerEvalute(b, color);
             return eval;
         }
@@ -126,17 +124,16 @@ namespace ReversiPlayer {
             // rebuilt from virtualBoard.
             Board b = virtualBoard.Clone();
 
-            if (readMoves == 0) return EvaluteBoard(b, color);
+            if (readMoves == 0) return EvaluteBoard(b, pieceType);
 
             Evaluation eval = new Evaluation();
             // A pass uses up one ply of depth, and the other side moves on the same board.
             if (b.CanPlaceCount(color) == 0) { //パスのときの処理
                 if (b.CanPlaceCount(Opposite(color)) == 0) { //次の人もパスのとき
-                    // A finished game scores 7000 plus color's disc count on a win or draw, and
-                    // -7000 plus that count on a loss. Whose view this is depends on color, not
-                    // pieceType.
-                    if (b.PieceCount(color) >= b.PieceCount(Opposite(color))) eval.score = 7000 + b.PieceCount(color);
-                    else eval.score = -7000 + b.PieceCount(color); //終了
+                    // A finished game scores 7000 plus pieceType's disc count on a win or draw,
+                    // and -7000 plus that count on a loss, whichever colour is to move.
+                    if (b.PieceCount(pieceType) >= b.PieceCount(Opposite(pieceType))) eval.score = 7000 + b.PieceCount(pieceType);
+                    else eval.score = -7000 + b.PieceCount(pieceType); //終了
                 } else eval = this.readMoves(readMoves - 1, b, Opposite(color), false); //交代
                 return eval;
             }
