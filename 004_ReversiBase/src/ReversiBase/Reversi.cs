@@ -361,10 +361,9 @@ namespace ReversiBase
       board.InitBoard();
       Refresh();
       this.History.Items.Clear();
-      // The name attribute is cast to String. If a player defines no such attribute, the label
-      // receives null.
-      this.txtName1.Text = (String)players[0].GetAttribute(typeof(ReversiPlayer.NameAttribute));
-      this.txtName2.Text = (String)players[1].GetAttribute(typeof(ReversiPlayer.NameAttribute));
+      // A player that declares no Name attribute inherits Player's "untitled".
+      this.txtName1.Text = players[0].GetAttribute(typeof(ReversiPlayer.NameAttribute));
+      this.txtName2.Text = players[1].GetAttribute(typeof(ReversiPlayer.NameAttribute));
       // Each side starts with two discs.
       this.txtCount1.Text = "2";
       this.txtCount2.Text = "2";
@@ -695,7 +694,7 @@ namespace ReversiBase
         // タイムアウト
         ThinkingTimer.Enabled = false;
         ThinkingTimer.Stop();
-        String playerName = (String)players[turn].GetAttribute(typeof(ReversiPlayer.NameAttribute));
+        String playerName = players[turn].GetAttribute(typeof(ReversiPlayer.NameAttribute));
         MessageBox.Show(playerName + "はタイムオーバーです。", "AI リバーシ",
                                    MessageBoxButtons.OK, MessageBoxIcon.Information,
                                    MessageBoxDefaultButton.Button1, 0);
@@ -724,7 +723,7 @@ namespace ReversiBase
       ThinkingTimer.Stop();
       DLLCaller.DeleteInstance(); // インスタンス削除
 
-      String winnerName = (String)winner.GetAttribute(typeof(ReversiPlayer.NameAttribute));
+      String winnerName = winner.GetAttribute(typeof(ReversiPlayer.NameAttribute));
 
       MessageBox.Show(winnerName + "の勝ちです。", "AI リバーシ",
         MessageBoxButtons.OK, MessageBoxIcon.Information,
