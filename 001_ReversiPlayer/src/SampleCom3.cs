@@ -39,7 +39,7 @@ namespace ReversiPlayer
                     b.PlacePiece(new MathPoint(x, y), Opposite(color));
                     if (setPiece)
                     {
-                        if (b.GetMathState(new MathPoint(x, y)) == 0)
+                        if (b.GetMathState(new MathPoint(x, y)) == Board.NONE_PIECE)
                         {
                             b.SetMathState(new MathPoint(x, y), Opposite(color));
                         }
@@ -63,7 +63,7 @@ namespace ReversiPlayer
                     // Around each empty square, neighbours of color subtract one and neighbours
                     // of the opposite of color add one. A piece next to three empty squares
                     // therefore counts three times.
-                    if (b.GetMathState(new MathPoint(x, y)) == 0)    // 空マスの場合
+                    if (b.GetMathState(new MathPoint(x, y)) == Board.NONE_PIECE)    // 空マスの場合
                     {
                         for (ix = -1; ix <= 1; ix++)
                         {
@@ -109,7 +109,7 @@ namespace ReversiPlayer
             // The board already holds the candidate move, so the count includes it. The bonus
             // applies while 54 or fewer squares are filled, for example at 54 pieces but not at
             // 55.
-            if (board.PieceCount(2) + board.PieceCount(1) < 55)
+            if (board.PieceCount(Board.WHITE_PIECE) + board.PieceCount(Board.BLACK_PIECE) < 55)
             {
                 if (x == 1 && y == 1)
                 {
@@ -137,35 +137,35 @@ namespace ReversiPlayer
             // The diagonal neighbour of a corner counts only while that corner is empty. Rival
             // there: +120. Own piece there: -120.
             int points = 0;
-            if (board.GetMathState(new MathPoint(2, 2)) == Opposite(piece) && board.GetMathState(new MathPoint(1, 1)) == 0)
+            if (board.GetMathState(new MathPoint(2, 2)) == Opposite(piece) && board.GetMathState(new MathPoint(1, 1)) == Board.NONE_PIECE)
             {
                 points += 120;
             }
-            if (board.GetMathState(new MathPoint(7, 2)) == Opposite(piece) && board.GetMathState(new MathPoint(8, 1)) == 0)
+            if (board.GetMathState(new MathPoint(7, 2)) == Opposite(piece) && board.GetMathState(new MathPoint(8, 1)) == Board.NONE_PIECE)
             {
                 points += 120;
             }
-            if (board.GetMathState(new MathPoint(2, 7)) == Opposite(piece) && board.GetMathState(new MathPoint(1, 8)) == 0)
+            if (board.GetMathState(new MathPoint(2, 7)) == Opposite(piece) && board.GetMathState(new MathPoint(1, 8)) == Board.NONE_PIECE)
             {
                 points += 120;
             }
-            if (board.GetMathState(new MathPoint(7, 7)) == Opposite(piece) && board.GetMathState(new MathPoint(8, 8)) == 0)
+            if (board.GetMathState(new MathPoint(7, 7)) == Opposite(piece) && board.GetMathState(new MathPoint(8, 8)) == Board.NONE_PIECE)
             {
                 points += 120;
             }
-            if (board.GetMathState(new MathPoint(2, 2)) == piece && board.GetMathState(new MathPoint(1, 1)) == 0)
+            if (board.GetMathState(new MathPoint(2, 2)) == piece && board.GetMathState(new MathPoint(1, 1)) == Board.NONE_PIECE)
             {
                 points -= 120;
             }
-            if (board.GetMathState(new MathPoint(7, 2)) == piece && board.GetMathState(new MathPoint(8, 1)) == 0)
+            if (board.GetMathState(new MathPoint(7, 2)) == piece && board.GetMathState(new MathPoint(8, 1)) == Board.NONE_PIECE)
             {
                 points -= 120;
             }
-            if (board.GetMathState(new MathPoint(2, 7)) == piece && board.GetMathState(new MathPoint(1, 8)) == 0)
+            if (board.GetMathState(new MathPoint(2, 7)) == piece && board.GetMathState(new MathPoint(1, 8)) == Board.NONE_PIECE)
             {
                 points -= 120;
             }
-            if (board.GetMathState(new MathPoint(7, 7)) == piece && board.GetMathState(new MathPoint(8, 8)) == 0)
+            if (board.GetMathState(new MathPoint(7, 7)) == piece && board.GetMathState(new MathPoint(8, 8)) == Board.NONE_PIECE)
             {
                 points -= 120;
             }
@@ -336,14 +336,14 @@ namespace ReversiPlayer
 
         private int Opposite(int pieceType)
         {
-            // Any value other than 1 maps to 1.
-            if (pieceType == 1)
+            // Any value other than BLACK_PIECE maps to BLACK_PIECE.
+            if (pieceType == Board.BLACK_PIECE)
             {
-                return 2;
+                return Board.WHITE_PIECE;
             }
             else
             {
-                return 1;
+                return Board.BLACK_PIECE;
             }
         }
     }

@@ -32,7 +32,7 @@ namespace ReversiPlayer
 			Evaluation re = new Evaluation();
 			for (int i = 1; i <= 8; i++)
 				for (int j = 1; j <= 8; j++)
-					if (b.GetMathState(new MathPoint(i, j)) == 0)//空
+					if (b.GetMathState(new MathPoint(i, j)) == Board.NONE_PIECE)//空
 						for (int v = -1; v <= 1; v++)
 							for (int h = -1; h <= 1; h++)
 								if (v != 0 || h != 0)
@@ -57,7 +57,7 @@ namespace ReversiPlayer
 		{
 			int result = 0;
 			// 終盤ではない場合
-			if (board.PieceCount(2) + board.PieceCount(1) < 55)
+			if (board.PieceCount(Board.WHITE_PIECE) + board.PieceCount(Board.BLACK_PIECE) < 55)
 			{
 				//相手が取って欲しくない場所
 				if (x == 1 && y == 1) result += 150;
@@ -75,15 +75,15 @@ namespace ReversiPlayer
         {
             int result = 0;
             //隅付近にあんまりおきたくないぶんにかんする処理
-            if (board.GetMathState(new MathPoint(2, 2)) == Opposite(piece) && board.GetMathState(new MathPoint(1, 1)) == 0)result += 120;
-            if (board.GetMathState(new MathPoint(7, 2)) == Opposite(piece) && board.GetMathState(new MathPoint(8, 1)) == 0)result += 120;
-            if (board.GetMathState(new MathPoint(2, 7)) == Opposite(piece) && board.GetMathState(new MathPoint(1, 8)) == 0)result += 120;
-            if (board.GetMathState(new MathPoint(7, 7)) == Opposite(piece) && board.GetMathState(new MathPoint(8, 8)) == 0)result += 120;
+            if (board.GetMathState(new MathPoint(2, 2)) == Opposite(piece) && board.GetMathState(new MathPoint(1, 1)) == Board.NONE_PIECE)result += 120;
+            if (board.GetMathState(new MathPoint(7, 2)) == Opposite(piece) && board.GetMathState(new MathPoint(8, 1)) == Board.NONE_PIECE)result += 120;
+            if (board.GetMathState(new MathPoint(2, 7)) == Opposite(piece) && board.GetMathState(new MathPoint(1, 8)) == Board.NONE_PIECE)result += 120;
+            if (board.GetMathState(new MathPoint(7, 7)) == Opposite(piece) && board.GetMathState(new MathPoint(8, 8)) == Board.NONE_PIECE)result += 120;
 
-            if (board.GetMathState(new MathPoint(2, 2)) == piece && board.GetMathState(new MathPoint(1, 1)) == 0)result -= 120;
-            if (board.GetMathState(new MathPoint(7, 2)) == piece && board.GetMathState(new MathPoint(8, 1)) == 0)result -= 120;
-            if (board.GetMathState(new MathPoint(2, 7)) == piece && board.GetMathState(new MathPoint(1, 8)) == 0)result -= 120;
-            if (board.GetMathState(new MathPoint(7, 7)) == piece && board.GetMathState(new MathPoint(8, 8)) == 0)result -= 120;
+            if (board.GetMathState(new MathPoint(2, 2)) == piece && board.GetMathState(new MathPoint(1, 1)) == Board.NONE_PIECE)result -= 120;
+            if (board.GetMathState(new MathPoint(7, 2)) == piece && board.GetMathState(new MathPoint(8, 1)) == Board.NONE_PIECE)result -= 120;
+            if (board.GetMathState(new MathPoint(2, 7)) == piece && board.GetMathState(new MathPoint(1, 8)) == Board.NONE_PIECE)result -= 120;
+            if (board.GetMathState(new MathPoint(7, 7)) == piece && board.GetMathState(new MathPoint(8, 8)) == Board.NONE_PIECE)result -= 120;
 
             //かどの処理
             if (board.GetMathState(new MathPoint(1, 1)) == piece)result += 200;
@@ -176,14 +176,15 @@ namespace ReversiPlayer
 		}
 
 		/// <summary>
-		/// Any value other than 1, including 0 for an empty square, maps to 2.
+		/// Any value other than BLACK_PIECE, including NONE_PIECE for an empty square, maps to
+		/// BLACK_PIECE.
 		/// </summary>
 		private int Opposite(int pieceType)
 		{
-			if (pieceType == 1)
-				return 2;
+			if (pieceType == Board.BLACK_PIECE)
+				return Board.WHITE_PIECE;
 			else
-				return 1;
+				return Board.BLACK_PIECE;
 		}
 	}
 

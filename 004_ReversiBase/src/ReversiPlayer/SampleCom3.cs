@@ -26,7 +26,7 @@ namespace ReversiPlayer {
                     b.PlacePiece(new MathPoint(x, y), Opposite(color));
                     // When setPiece is true, squares the opponent could not legally take are
                     // filled anyway, so later placements see a full line.
-                    if (setPiece) if (b.GetMathState(new MathPoint(x, y)) == 0) b.SetMathState(new MathPoint(x, y), Opposite(color));
+                    if (setPiece) if (b.GetMathState(new MathPoint(x, y)) == Board.NONE_PIECE) b.SetMathState(new MathPoint(x, y), Opposite(color));
                 }
             }
             return b.PieceCount(color);
@@ -37,7 +37,7 @@ namespace ReversiPlayer {
 
             for (i = 1; i <= 8; i++) {
                 for (j = 1; j <= 8; j++) {
-                    if (b.GetMathState(new MathPoint(i, j)) == 0) { //そこが空白なら
+                    if (b.GetMathState(new MathPoint(i, j)) == Board.NONE_PIECE) { //そこが空白なら
                         for (k = -1; k <= 1; k++) {
                             for (l = -1; l <= 1; l++) {
                                 if (k != 0 || l != 0) {
@@ -62,7 +62,7 @@ namespace ReversiPlayer {
             int eval = 0;
             // Only applies while fewer than 55 discs are on the board, so for the last 9 or so
             // moves a corner gets no root bonus.
-            if (board.PieceCount(2) + board.PieceCount(1) < 55) { //序盤ならすみが取れたのはうれしいね
+            if (board.PieceCount(Board.WHITE_PIECE) + board.PieceCount(Board.BLACK_PIECE) < 55) { //序盤ならすみが取れたのはうれしいね
                 if (x == 1 && y == 1) eval += 150;
                 if (x == 8 && y == 1) eval += 150;
                 if (x == 1 && y == 8) eval += 150;
@@ -78,14 +78,14 @@ namespace ReversiPlayer {
             int eval = 0;
 
             //x・Ｃ打ちまがい
-            if (board.GetMathState(new MathPoint(2, 2)) == Opposite(piece) && board.GetMathState(new MathPoint(1, 1)) == 0) eval += 120;
-            if (board.GetMathState(new MathPoint(7, 2)) == Opposite(piece) && board.GetMathState(new MathPoint(8, 1)) == 0) eval += 120;
-            if (board.GetMathState(new MathPoint(2, 7)) == Opposite(piece) && board.GetMathState(new MathPoint(1, 8)) == 0) eval += 120;
-            if (board.GetMathState(new MathPoint(7, 7)) == Opposite(piece) && board.GetMathState(new MathPoint(8, 8)) == 0) eval += 120;
-            if (board.GetMathState(new MathPoint(2, 2)) == piece && board.GetMathState(new MathPoint(1, 1)) == 0) eval -= 120;
-            if (board.GetMathState(new MathPoint(7, 2)) == piece && board.GetMathState(new MathPoint(8, 1)) == 0) eval -= 120;
-            if (board.GetMathState(new MathPoint(2, 7)) == piece && board.GetMathState(new MathPoint(1, 8)) == 0) eval -= 120;
-            if (board.GetMathState(new MathPoint(7, 7)) == piece && board.GetMathState(new MathPoint(8, 8)) == 0) eval -= 120;
+            if (board.GetMathState(new MathPoint(2, 2)) == Opposite(piece) && board.GetMathState(new MathPoint(1, 1)) == Board.NONE_PIECE) eval += 120;
+            if (board.GetMathState(new MathPoint(7, 2)) == Opposite(piece) && board.GetMathState(new MathPoint(8, 1)) == Board.NONE_PIECE) eval += 120;
+            if (board.GetMathState(new MathPoint(2, 7)) == Opposite(piece) && board.GetMathState(new MathPoint(1, 8)) == Board.NONE_PIECE) eval += 120;
+            if (board.GetMathState(new MathPoint(7, 7)) == Opposite(piece) && board.GetMathState(new MathPoint(8, 8)) == Board.NONE_PIECE) eval += 120;
+            if (board.GetMathState(new MathPoint(2, 2)) == piece && board.GetMathState(new MathPoint(1, 1)) == Board.NONE_PIECE) eval -= 120;
+            if (board.GetMathState(new MathPoint(7, 2)) == piece && board.GetMathState(new MathPoint(8, 1)) == Board.NONE_PIECE) eval -= 120;
+            if (board.GetMathState(new MathPoint(2, 7)) == piece && board.GetMathState(new MathPoint(1, 8)) == Board.NONE_PIECE) eval -= 120;
+            if (board.GetMathState(new MathPoint(7, 7)) == piece && board.GetMathState(new MathPoint(8, 8)) == Board.NONE_PIECE) eval -= 120;
 
             //すみに石をおいているかどうか
             if (board.GetMathState(new MathPoint(1, 1)) == piece) eval += 200;
@@ -162,11 +162,11 @@ namespace ReversiPlayer {
             return min;
         }
         /// <summary>
-        /// Any value other than 1, including 0, maps to 1.
+        /// Any value other than BLACK_PIECE, including NONE_PIECE, maps to BLACK_PIECE.
         /// </summary>
         private int Opposite(int pieceType) {
-            if (pieceType == 1) return 2;
-            else return 1;
+            if (pieceType == Board.BLACK_PIECE) return Board.WHITE_PIECE;
+            else return Board.BLACK_PIECE;
         }
     }
 }
