@@ -117,10 +117,10 @@ namespace ReversiPlayer
 		/// </summary>
 		private Evaluation readMoves(int readMoves, Board virtualBoard, int color, bool root)
 		{
-			Evaluation result = new Evaluation();
-			result.score = -9999;
-			Evaluation result2 = new Evaluation();
-			result2.score = 9999;
+			Evaluation max = new Evaluation();
+			max.score = -9999;
+			Evaluation min = new Evaluation();
+			min.score = 9999;
 			// PlacePiece changes the board, so each try runs on a fresh clone of virtualBoard.
 			Board b = virtualBoard.Clone();
 			if (readMoves == 0)
@@ -161,16 +161,16 @@ namespace ReversiPlayer
 							// change the result, because the rule only reads coordinates and the
 							// piece count.
 							if (root) e.score = e.score + RootEvalute(b, i, j);
-							if (e.score < result2.score) result2 = e;
-							if (e.score > result.score) result = e;
+							if (e.score < min.score) min = e;
+							if (e.score > max.score) max = e;
 							// The clone is reset only after a legal placement, so an illegal try
 							// is assumed to leave b unchanged.
 							b = virtualBoard.Clone();
 						}					
 					}
 				
-				if (color == pieceType)return result;
-				else return result2;
+				if (color == pieceType)return max;
+				else return min;
 			}
 			}
 		}

@@ -51,10 +51,10 @@ namespace ReversiPlayer {
             }
             // Each disc counted here weighs 3 points. Example: 4 for color and 1 for the opponent
             // gives 12 - 3 = 9.
-            int kids = CountTrustPiece(b.Clone(), color, true);
-            eval.score += kids * 3;
-            kids = CountTrustPiece(b.Clone(), Opposite(color), true);
-            eval.score -= kids * 3;
+            int trustPieces = CountTrustPiece(b.Clone(), color, true);
+            eval.score += trustPieces * 3;
+            trustPieces = CountTrustPiece(b.Clone(), Opposite(color), true);
+            eval.score -= trustPieces * 3;
             eval.score += CornerEvalute(b, color);
             return eval;
         }
